@@ -866,6 +866,15 @@ public class ManageHome : MonoBehaviour
                     CreateFile(Application.persistentDataPath, "MyRecordList.txt", MDataStr);
                     SaveRecordMenu.SetActive(false);
                     ChooseModuleType(CurrentModuleTypes);
+                    // 第一个录音保存后也要切换键盘
+                    if (CurrentRecordType == "increase")
+                    {
+                        GameObject.Find("Main Camera").GetComponent<HomeControl>().IncreaseCanvas();
+                    }
+                    else if (CurrentRecordType == "decrement")
+                    {
+                        GameObject.Find("Main Camera").GetComponent<HomeControl>().DecrementCanvas();
+                    }
                     SaveTips.GetComponent<AutoDispear>().BeginToDisapear();
                 }
                 else

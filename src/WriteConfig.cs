@@ -129,6 +129,12 @@ public class WriteConfig : MonoBehaviour
     public void DeleteKey()
     {
         Debug.Log("删除");
+        // 删除当前列表的最后一个按键
+        if (mCurrentPlayList.Count > 0)
+        {
+            mCurrentPlayList.RemoveAt(mCurrentPlayList.Count - 1);
+            ShowTextMsg(0);
+        }
     }
     public void EndAddKey()
     {

@@ -14,6 +14,7 @@ public class testjson : MonoBehaviour
     void Start()
     {
         GeneralJson();
+        StartCoroutine(ReadData("littlestar.json"));
     }
     void Update()
     {
