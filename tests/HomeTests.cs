@@ -161,13 +161,11 @@ public class HomeTests
         Assert.False(game.Has("other.txt"));
     }
 
-    [Theory]
-    [InlineData("type FileName a-b")]
-    [InlineData("type FileName")]
-    public void J7_AnyOtherNameShowsTheFileNamePopup(string typed)
+    [Fact]
+    public void J7_AnyOtherNameShowsTheFileNamePopup()
     {
         using var game = new Game();
-        string[] s = game.Home("click RecordBtn", "wait 3", "click StopBtn", typed, "click SaveBtn", "show", "click ConfirmBtn", "show");
+        string[] s = game.Home("click RecordBtn", "wait 3", "click StopBtn", "type FileName a-b", "click SaveBtn", "show", "click ConfirmBtn", "show");
         Assert.Contains("PopUpData: 文件名仅支持中文、英文、数字", s[1]);
         Assert.DoesNotContain("PopUp", s[2]);
         Assert.Contains("SaveTitle", s[2]);

@@ -1,6 +1,5 @@
 // Stand-in of the Unity engine: value types, sprites and sounds (blank named placeholders), the
 // animator, text layout and JsonUtility (on System.Text.Json), written from what src/ calls.
-using System;
 using System.Collections.Generic;
 using System.Text.Encodings.Web;
 using System.Text.Json;
