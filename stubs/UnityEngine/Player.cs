@@ -96,7 +96,7 @@ namespace UnityEngine
                 }
             input?.Invoke();
             foreach (MonoBehaviour b in ActiveBehaviours())
-                if (b.gameObject.activeInHierarchy && !b.gameObject.destroyed)
+                if (b.started && b.gameObject.activeInHierarchy && !b.gameObject.destroyed)
                     b.Call("Update");
             foreach (Timer t in timers.OrderBy(t => t.due).ToList())
                 while (timers.Contains(t) && t.due <= time + 1e-6)
