@@ -111,7 +111,7 @@ namespace UnityEngine
                     routines.Remove(r);
             foreach (GameObject o in destroyed)
             {
-                o.transform.SetParent(null);
+                o.transform.parent?.children.Remove(o.transform);
                 roots.Remove(o);
                 MarkDestroyed(o);
             }
