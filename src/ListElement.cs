@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -19,9 +20,8 @@ public class ListElement : MonoBehaviour {
 	private GameObject m_Canvas;
 	// Use this for initialization
 	void Start () {
-		// Start creates an empty object here, and it is left in the scene if a canvas is found
-		// below.
-		m_Canvas = new GameObject();
+		// No canvas is set until the screen type below picks one.
+		m_Canvas = null;
 		GameObject obj = GameObject.Find("Main Camera").gameObject;
 		// Picks the canvas for the current screen: type 0 uses Canvas2, 1 uses Canvas1, 2 uses
 		// Canvas. This mapping is repeated in DeleteMe and ChangeMyName.
@@ -78,7 +78,7 @@ public class ListElement : MonoBehaviour {
 	}
 	public void DeleteMe(){
 		GameObject obj = GameObject.Find("Main Camera").gameObject;
-		GameObject tempObj = new GameObject();
+		GameObject tempObj = null;
 		if(obj.GetComponent<HomeControl>().GetCurrentType() == 0){
 			tempObj = GameObject.Find ("Canvas2").gameObject;
 		}else if(obj.GetComponent<HomeControl>().GetCurrentType() == 1){
@@ -97,7 +97,7 @@ public class ListElement : MonoBehaviour {
 
 	public void ChangeMyName(){
 		GameObject obj = GameObject.Find("Main Camera").gameObject;
-		GameObject tempObj = new GameObject();
+		GameObject tempObj = null;
 		if(obj.GetComponent<HomeControl>().GetCurrentType() == 0){
 			tempObj = GameObject.Find ("Canvas2").gameObject;
 		}else if(obj.GetComponent<HomeControl>().GetCurrentType() == 1){
@@ -154,10 +154,10 @@ public class ListElement : MonoBehaviour {
 		int characterCountVisible = textGenerator.characterCountVisible;
 		string updatedText = value;
 		// characterCountVisible is how many characters fit the rect; one is dropped to make room
-		// for the ellipsis. Example: 12 fit, so 11 are kept plus "…". If none fit, Substring gets
-		// -1 and throws.
+		// for the ellipsis. Example: 12 fit, so 11 are kept plus "…". If none fit, only "…" is
+		// shown.
 		if (value.Length > characterCountVisible) {
-			updatedText = value.Substring(0, characterCountVisible - 1);
+			updatedText = value.Substring(0, System.Math.Max(0, characterCountVisible - 1));
 			updatedText += "…";
 		}
 		textComponent.text = updatedText;
@@ -213,7 +213,7 @@ public class ListElement : MonoBehaviour {
 		// This is a budget of width units: Chinese characters count 2 and all others 1. Example:
 		// 11 Chinese characters make 22, so 10 are kept and "..." is added.
 		int maxScope = 21;
-		if(text.Length > maxScope){
+		if(text.Sum(c => isChinese(c) ? 2 : 1) > maxScope){
 			char[] temp = text.ToCharArray ();
 			if(text != null){
 				for(int i=0;i<temp.Length;i++){

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -257,6 +258,7 @@ public class ManageHome : MonoBehaviour
             MRecordListJson.SoundList = MSoundList;
             String MDataStr = JsonUtility.ToJson(MRecordListJson);
             CreateFile(Application.persistentDataPath, "MyRecordList.txt", MDataStr);
+            UpdateRecordList();
             SaveRecordMenu.SetActive(false);
             ChooseModuleType(CurrentModuleTypes);
 
@@ -379,7 +381,7 @@ public class ManageHome : MonoBehaviour
     /// </summary>
     IEnumerator ReadData(string fileName)
     {
-        UnityWebRequest load_type = UnityWebRequest.Get(fileName);
+        using UnityWebRequest load_type = UnityWebRequest.Get(fileName);
         // 异步读取网络Josn
         yield return load_type.SendWebRequest();
         string data = load_type.downloadHandler.text;  //在downloadHandler里，拿到下载的数据等
@@ -398,7 +400,7 @@ public class ManageHome : MonoBehaviour
     IEnumerator PostUrlJD(string url, string type)
     {
         WWWForm form = new WWWForm();
-        UnityWebRequest www = UnityWebRequest.Post(url, form);
+        using UnityWebRequest www = UnityWebRequest.Post(url, form);
         yield return www.SendWebRequest();
         if (www.isNetworkError || www.isHttpError)
         {
@@ -456,7 +458,7 @@ public class ManageHome : MonoBehaviour
     IEnumerator PostUrlLX(string url, string type)
     {
         WWWForm form = new WWWForm();
-        UnityWebRequest www = UnityWebRequest.Post(url, form);
+        using UnityWebRequest www = UnityWebRequest.Post(url, form);
         yield return www.SendWebRequest();
         if (www.isNetworkError || www.isHttpError)
         {
@@ -593,7 +595,7 @@ public class ManageHome : MonoBehaviour
         LoaddingObj.SetActive(true);
         StopAutoPlayMusic();
         StopCoroutine("ReadData");
-        StartCoroutine(ReadData(name));
+        StartCoroutine("ReadData", name);
 
     }
 
@@ -1085,10 +1087,10 @@ public class ManageHome : MonoBehaviour
             PlayRecordElementNum = 0;
             CancelInvoke("PlayRecordMusic");
             MRecordToPlay = JsonUtility.FromJson<UserKeyRecord>(json);
-            Debug.Log(float.Parse(MRecordToPlay.SecondPercent));
+            Debug.Log(float.Parse(MRecordToPlay.SecondPercent, CultureInfo.InvariantCulture));
             // For a file saved by EndRecordUserKeyPiano, SecondPercent is "0.02", so a press at
             // tick 150 replays 150 × 0.02 = 3 s in.
-            InvokeRepeating("PlayRecordMusic", float.Parse(MRecordToPlay.SecondPercent), float.Parse(MRecordToPlay.SecondPercent));
+            InvokeRepeating("PlayRecordMusic", float.Parse(MRecordToPlay.SecondPercent, CultureInfo.InvariantCulture), float.Parse(MRecordToPlay.SecondPercent, CultureInfo.InvariantCulture));
         }
     }
 

@@ -23,11 +23,11 @@ public class testjson : MonoBehaviour
     IEnumerator ReadData(string fileName)
     {
         
-        string readSoundDataPath = Application.streamingAssetsPath + "/littlestar.json";
+        string readSoundDataPath = Application.streamingAssetsPath + "/" + fileName;
 
         // StreamingAssets is read through UnityWebRequest because on some platforms, such as
         // Android, it sits inside the package and cannot be opened as a plain file.
-        UnityWebRequest www = UnityWebRequest.Get(readSoundDataPath);
+        using UnityWebRequest www = UnityWebRequest.Get(readSoundDataPath);
 
         yield return www.SendWebRequest();
         string LocalData = www.downloadHandler.text;

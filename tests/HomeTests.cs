@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -196,6 +197,26 @@ public class HomeTests
         Assert.Contains("PlayingIcon", s[2]);
         Assert.DoesNotContain("PlayingIcon", s[3]);
         Assert.Contains("lit: \n", s[3]);
+    }
+
+    [Fact]
+    public void J8_ReplayKeepsItsTicksWhereTheDecimalSeparatorIsAComma()
+    {
+        using var game = new Game();
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            string[] s = game.Home(Record("solo", 10).Concat(new[] { "click ListBtn", "click RecordTab", "click Item(Clone)", "wait 0.1", "show" }).ToArray());
+            Assert.Contains("lit: 10=WhiteClickNomal", s[1]);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

@@ -180,9 +180,19 @@ namespace UnityEngine
         /// <summary>Runs the coroutine to its first yield; the frames go on with the rest.</summary>
         public void StartCoroutine(IEnumerator routine)
         {
-            // The compiler names a method's iterator "<Method>d__N", which StopCoroutine goes by.
-            string typeName = routine.GetType().Name;
-            var entry = new Player.Routine { owner = this, name = typeName.Substring(1, Math.Max(0, typeName.IndexOf('>') - 1)), body = routine, frame = Player.frameCount };
+            StartCoroutine(routine, null);
+        }
+
+        /// <summary>Starts the method's coroutine by name, the only kind StopCoroutine(name) stops.</summary>
+        public void StartCoroutine(string methodName, object value)
+        {
+            var method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            StartCoroutine((IEnumerator)method.Invoke(this, new[] { value }), methodName);
+        }
+
+        void StartCoroutine(IEnumerator routine, string name)
+        {
+            var entry = new Player.Routine { owner = this, name = name, body = routine, frame = Player.frameCount };
             if (routine.MoveNext()) Player.routines.Add(entry);
         }
 

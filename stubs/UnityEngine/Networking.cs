@@ -16,7 +16,7 @@ namespace UnityEngine.Networking
     {
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         string url;
@@ -62,6 +62,11 @@ namespace UnityEngine.Networking
                 error = e.Message;
             }
             return new UnityWebRequestAsyncOperation();
+        }
+
+        /// <summary>The response is already released when SendWebRequest returns.</summary>
+        public void Dispose()
+        {
         }
     }
 }
