@@ -14,7 +14,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J1_FirstRunShowsHelpThenHome_SameVersionGoesStraightHome()
+    public void FirstRunShowsHelpThenHome_SameVersionGoesStraightHome()
     {
         using var game = new Game();
         string[] s = game.Run(new[] { "--service", Game.ServiceUrl }, "show", "wait 2", "show", "click NextBtn", "show", "click EndBtn", "show");
@@ -33,7 +33,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J1_NewVersionShowsHelpAgain()
+    public void NewVersionShowsHelpAgain()
     {
         using var game = new Game();
         File.WriteAllText(Path.Combine(game.Data, "version.cn"), "0.9\n");
@@ -43,7 +43,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J2_ListsComeFromTheService()
+    public void ListsComeFromTheService()
     {
         using var game = new Game();
         string[] s = game.Home("click ListBtn", "show", "click PracticeTab", "show");
@@ -56,7 +56,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J2_NoServiceHidesLoadingAndLeavesListsEmpty()
+    public void NoServiceHidesLoadingAndLeavesListsEmpty()
     {
         using var game = new Game();
         File.WriteAllText(Path.Combine(game.Data, "version.cn"), "1.0\n");
@@ -66,7 +66,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J3_TabsAndListMenu()
+    public void TabsAndListMenu()
     {
         using var game = new Game();
         string[] s = game.Home("show", "click ListBtn", "show", "click RecordTab", "show", "click CloseListBtn",
@@ -82,7 +82,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J4_AutoPlayLightsEachStepAndRestsThenResetsTheRows()
+    public void AutoPlayLightsEachStepAndRestsThenResetsTheRows()
     {
         using var game = new Game();
         // 120 beats a minute: a step each 0.5 s, the first 0.5 s after the piece loads
@@ -94,7 +94,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J4_TappingThePlayingRowStops()
+    public void TappingThePlayingRowStops()
     {
         using var game = new Game();
         // 90 beats a minute, black keys
@@ -107,7 +107,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J5_SustainKeepsTheNoteAfterRelease()
+    public void SustainKeepsTheNoteAfterRelease()
     {
         using var game = new Game();
         string[] s = game.Home("key 5", "show", "click SustainBtn", "key 6", "show", "wait 3", "show");
@@ -119,7 +119,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J6_RecordingKeepsKeysWithTheirTicksAfterTheCountdown()
+    public void RecordingKeepsKeysWithTheirTicksAfterTheCountdown()
     {
         using var game = new Game();
         string[] s = game.Home("click RecordBtn", "key 7", "show", "wait 1", "show", "wait 1", "show", "wait 1", "show",
@@ -136,7 +136,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J6_RecordingEndsAfter300Seconds()
+    public void RecordingEndsAfter300Seconds()
     {
         using var game = new Game();
         string[] s = game.Home("click RecordBtn", "wait 3", "wait 300.1", "show", "wait 1", "show", "type FileName long", "click SaveBtn");
@@ -147,7 +147,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J7_SavingANewNameWritesItsFileAndListsIt()
+    public void SavingANewNameWritesItsFileAndListsIt()
     {
         using var game = new Game();
         string[] s = game.Home(new[] { "click RecordBtn", "wait 3", "key 3", "click StopBtn", "type FileName 练习A1", "click SaveBtn", "show", "wait 1", "show",
@@ -163,7 +163,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J7_AnyOtherNameShowsTheFileNamePopup()
+    public void AnyOtherNameShowsTheFileNamePopup()
     {
         using var game = new Game();
         string[] s = game.Home("click RecordBtn", "wait 3", "click StopBtn", "type FileName a-b", "click SaveBtn", "show", "click ConfirmBtn", "show");
@@ -174,7 +174,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J7_AnExistingNameAsksToOverwrite()
+    public void AnExistingNameAsksToOverwrite()
     {
         using var game = new Game();
         string[] s = game.Home(Record("tune", 1).Concat(Record("tune", 2)).Concat(new[] { "show", "click CancelBtn", "show" })
@@ -188,7 +188,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J8_ReplayPressesTheRecordedKeysAtTheirTicks()
+    public void ReplayPressesTheRecordedKeysAtTheirTicks()
     {
         using var game = new Game();
         string[] s = game.Home("click RecordBtn", "wait 3", "key 10", "key 60", "wait 1", "key 12", "click StopBtn", "type FileName duo", "click SaveBtn",
@@ -200,7 +200,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J8_ReplayKeepsItsTicksWhereTheDecimalSeparatorIsAComma()
+    public void ReplayKeepsItsTicksWhereTheDecimalSeparatorIsAComma()
     {
         using var game = new Game();
         CultureInfo culture = CultureInfo.CurrentCulture;
@@ -220,7 +220,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J9_RenameMovesTheEntryAndItsFile_AnExistingNameIsRefused()
+    public void RenameMovesTheEntryAndItsFile_AnExistingNameIsRefused()
     {
         using var game = new Game();
         string[] s = game.Home(Record("first", 1).Concat(Record("second", 2)).Concat(new[] { "click ListBtn", "click RecordTab",
@@ -235,7 +235,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J10_DeleteAsksFirst()
+    public void DeleteAsksFirst()
     {
         using var game = new Game();
         string[] s = game.Home(Record("gone", 1).Concat(new[] { "click ListBtn", "click RecordTab", "click DetailBtn", "click DeleteBtn", "show",
@@ -249,7 +249,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J11_KeyboardSizesStopAtTheEndsAndStopThePiece()
+    public void KeyboardSizesStopAtTheEndsAndStopThePiece()
     {
         using var game = new Game();
         string[] s = game.Home("click SmallerBtn", "show", "click BiggerBtn", "show", "click BiggerBtn", "click BiggerBtn", "show",
@@ -262,7 +262,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J11_ResizeDuringRecordingEndsItAndSwitchesOnceSaved()
+    public void ResizeDuringRecordingEndsItAndSwitchesOnceSaved()
     {
         using var game = new Game();
         string[] s = game.Home("click RecordBtn", "wait 1", "click BiggerBtn", "show", "wait 2", "click BiggerBtn", "show",
@@ -277,7 +277,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J12_EscapeQuits()
+    public void EscapeQuits()
     {
         using var game = new Game();
         string[] s = game.Home("escape", "show");

@@ -7,16 +7,16 @@ using Xunit;
 public class ToolTests
 {
     [Fact]
-    public void J13_AutoChangeContenFollowsItsRect()
+    public void AutoChangeContenFollowsItsRect()
     {
         GameObject target = null, follower = null;
-        Player.scenes["J13"] = () =>
+        Player.scenes["FollowRect"] = () =>
         {
             target = new GameObject("Target");
             follower = new GameObject("Follower");
             follower.AddComponent<AutoChangeConten>().mRect = target.GetComponent<RectTransform>();
         };
-        Player.Load("J13");
+        Player.Load("FollowRect");
         target.GetComponent<RectTransform>().position = new Vector3 { x = 3, y = 4 };
         Player.Frame();
         Assert.Equal(4, follower.GetComponent<RectTransform>().position.y);
@@ -26,7 +26,7 @@ public class ToolTests
     }
 
     [Fact]
-    public void J14_SetTextWithEllipsisCutsWhatIsWiderThanTheLabel()
+    public void SetTextWithEllipsisCutsWhatIsWiderThanTheLabel()
     {
         var row = new GameObject("Row");
         ListElement element = row.AddComponent<ListElement>();
@@ -43,7 +43,7 @@ public class ToolTests
     }
 
     [Fact]
-    public void J15_SoundsConfigWritesThePiece()
+    public void SoundsConfigWritesThePiece()
     {
         using var game = new Game();
         string file = Path.Combine(game.Data, "piece.json");
@@ -65,7 +65,7 @@ public class ToolTests
     }
 
     [Fact]
-    public void J15_AnEmptyFieldShowsTheMessageUntilClosed()
+    public void AnEmptyFieldShowsTheMessageUntilClosed()
     {
         using var game = new Game();
         string[] s = game.Run(new[] { "--scene", "SoundsConfig" }, "click GenerateBtn", "show", "click CloseMsgBtn", "click AddListBtn",
@@ -76,7 +76,7 @@ public class ToolTests
     }
 
     [Fact]
-    public void J16_TestjsonLogsItsSampleAndLittlestar()
+    public void TestjsonLogsItsSampleAndLittlestar()
     {
         using var game = new Game();
         string output = game.Run(new[] { "--scene", "testjson" }, "wait 0.1")[0];
