@@ -22,15 +22,15 @@ public class ListElement : MonoBehaviour {
 	void Start () {
 		// No canvas is set until the screen type below picks one.
 		m_Canvas = null;
-		GameObject obj = GameObject.Find("Main Camera").gameObject;
+		GameObject obj = GameObject.Find("Main Camera");
 		// Picks the canvas for the current screen: type 0 uses Canvas2, 1 uses Canvas1, 2 uses
 		// Canvas. This mapping is repeated in DeleteMe and ChangeMyName.
 		if(obj.GetComponent<HomeControl>().GetCurrentType() == 0){
-			m_Canvas = GameObject.Find ("Canvas2").gameObject;
+			m_Canvas = GameObject.Find ("Canvas2");
 		}else if(obj.GetComponent<HomeControl>().GetCurrentType() == 1){
-			m_Canvas = GameObject.Find ("Canvas1").gameObject;
+			m_Canvas = GameObject.Find ("Canvas1");
 		}else if(obj.GetComponent<HomeControl>().GetCurrentType()== 2){
-			m_Canvas = GameObject.Find ("Canvas").gameObject;
+			m_Canvas = GameObject.Find ("Canvas");
 		}
 
 
@@ -77,14 +77,14 @@ public class ListElement : MonoBehaviour {
 		MModule [1].SetActive (false);
 	}
 	public void DeleteMe(){
-		GameObject obj = GameObject.Find("Main Camera").gameObject;
+		GameObject obj = GameObject.Find("Main Camera");
 		GameObject tempObj = null;
 		if(obj.GetComponent<HomeControl>().GetCurrentType() == 0){
-			tempObj = GameObject.Find ("Canvas2").gameObject;
+			tempObj = GameObject.Find ("Canvas2");
 		}else if(obj.GetComponent<HomeControl>().GetCurrentType() == 1){
-			tempObj = GameObject.Find ("Canvas1").gameObject;
+			tempObj = GameObject.Find ("Canvas1");
 		}else if(obj.GetComponent<HomeControl>().GetCurrentType()== 2){
-			tempObj = GameObject.Find ("Canvas").gameObject;
+			tempObj = GameObject.Find ("Canvas");
 		}
 
 		// Only recordings can be deleted; other types just collapse the row.
@@ -96,14 +96,14 @@ public class ListElement : MonoBehaviour {
 	}
 
 	public void ChangeMyName(){
-		GameObject obj = GameObject.Find("Main Camera").gameObject;
+		GameObject obj = GameObject.Find("Main Camera");
 		GameObject tempObj = null;
 		if(obj.GetComponent<HomeControl>().GetCurrentType() == 0){
-			tempObj = GameObject.Find ("Canvas2").gameObject;
+			tempObj = GameObject.Find ("Canvas2");
 		}else if(obj.GetComponent<HomeControl>().GetCurrentType() == 1){
-			tempObj = GameObject.Find ("Canvas1").gameObject;
+			tempObj = GameObject.Find ("Canvas1");
 		}else if(obj.GetComponent<HomeControl>().GetCurrentType()== 2){
-			tempObj = GameObject.Find ("Canvas").gameObject;
+			tempObj = GameObject.Find ("Canvas");
 		}
 
 		if(ObjType == "录音"){
@@ -230,8 +230,7 @@ public class ListElement : MonoBehaviour {
 					}
 					index ++;
 				}
-				string realText = text;
-				realText = realText.Substring (0,index);
+				string realText = text.Substring (0,index);
 				ButtonText.text = realText + "...";
 				Module2Btn.text = realText + "...";
 			}

@@ -182,8 +182,7 @@ public class ManageHome : MonoBehaviour
             // The stored entries are copied into a new list that is then written back over
             // MyRecordList.txt.
             List<AllSoundListGroup> MSoundList = new List<AllSoundListGroup>();
-            SoundListJson MRecordListJson = new SoundListJson();
-            MRecordListJson = JsonUtility.FromJson<SoundListJson>(json);
+            SoundListJson MRecordListJson = JsonUtility.FromJson<SoundListJson>(json);
             for (int i = 0; i < MRecordListJson.SoundList.Count; i++)
             {
                 AllSoundListGroup MRecordList = new AllSoundListGroup();
@@ -230,8 +229,7 @@ public class ManageHome : MonoBehaviour
             string json = LoadFile(Application.persistentDataPath, "MyRecordList.txt");
 
             List<AllSoundListGroup> MSoundList = new List<AllSoundListGroup>();
-            SoundListJson MRecordListJson = new SoundListJson();
-            MRecordListJson = JsonUtility.FromJson<SoundListJson>(json);
+            SoundListJson MRecordListJson = JsonUtility.FromJson<SoundListJson>(json);
             for (int i = 0; i < MRecordListJson.SoundList.Count; i++)
             {
                 AllSoundListGroup MRecordList = new AllSoundListGroup();
@@ -379,12 +377,12 @@ public class ManageHome : MonoBehaviour
     /// Loads one piece from its URL and starts auto-play. An empty body leaves the loading
     /// indicator up and nothing plays.
     /// </summary>
-    IEnumerator ReadData(string fileName)
+    IEnumerator ReadData(string url)
     {
-        using UnityWebRequest load_type = UnityWebRequest.Get(fileName);
+        using UnityWebRequest www = UnityWebRequest.Get(url);
         // 异步读取网络Josn
-        yield return load_type.SendWebRequest();
-        string data = load_type.downloadHandler.text;  //在downloadHandler里，拿到下载的数据等
+        yield return www.SendWebRequest();
+        string data = www.downloadHandler.text;  //在downloadHandler里，拿到下载的数据等
         if (data.Length > 0)
         {
             MusicJson = JsonUtility.FromJson<MainJson>(data);
@@ -412,8 +410,7 @@ public class ManageHome : MonoBehaviour
         {
             if (www.responseCode == 200)
             {
-                PostSoundListJson RecordJson = new PostSoundListJson();
-                RecordJson = JsonUtility.FromJson<PostSoundListJson>(www.downloadHandler.text);
+                PostSoundListJson RecordJson = JsonUtility.FromJson<PostSoundListJson>(www.downloadHandler.text);
                 if (RecordJson != null)
                 {
                     // Items are only added when code is 0.
@@ -469,8 +466,7 @@ public class ManageHome : MonoBehaviour
         {
             if (www.responseCode == 200)
             {
-                PostSoundListJson RecordJson = new PostSoundListJson();
-                RecordJson = JsonUtility.FromJson<PostSoundListJson>(www.downloadHandler.text);
+                PostSoundListJson RecordJson = JsonUtility.FromJson<PostSoundListJson>(www.downloadHandler.text);
                 if (RecordJson != null)
                 {
                     if (RecordJson.code == 0)
@@ -529,7 +525,7 @@ public class ManageHome : MonoBehaviour
                 {
                     // HandType decides the highlight. Entries that are neither "left" nor "right"
                     // are not played.
-                    if (MPlayList[CurrentPlayNum].CurrentPlayList[i].HandType.ToString() == "left")
+                    if (MPlayList[CurrentPlayNum].CurrentPlayList[i].HandType == "left")
                     {
                         // PianoNum is used directly as an index into mPianoButton. Indices above
                         // 51 get the black-key sprites and the rest get the white-key sprites.
@@ -542,7 +538,7 @@ public class ManageHome : MonoBehaviour
                             mPianoButton[MPlayList[CurrentPlayNum].CurrentPlayList[i].PianoNum].GetComponent<PianoKeyScript>().VirturalClick("left", WhiteClickLeft);
                         }
                     }
-                    else if (MPlayList[CurrentPlayNum].CurrentPlayList[i].HandType.ToString() == "right")
+                    else if (MPlayList[CurrentPlayNum].CurrentPlayList[i].HandType == "right")
                     {
                         if (MPlayList[CurrentPlayNum].CurrentPlayList[i].PianoNum > 51)
                         {
@@ -588,14 +584,14 @@ public class ManageHome : MonoBehaviour
     }
 
     //点击播放音效
-    public void PlayAutoPlayMusic(string name)
+    public void PlayAutoPlayMusic(string url)
     {
         CancelInvoke("PlayRecordMusic");
         ManageContent[2].GetComponent<ListFatherControl>().InitAllChildData();
         LoaddingObj.SetActive(true);
         StopAutoPlayMusic();
         StopCoroutine("ReadData");
-        StartCoroutine("ReadData", name);
+        StartCoroutine("ReadData", url);
 
     }
 
@@ -941,8 +937,7 @@ public class ManageHome : MonoBehaviour
                 // 读取json文件中现有数据
                 string json = LoadFile(Application.persistentDataPath, "MyRecordList.txt");
                 List<AllSoundListGroup> MSoundList = new List<AllSoundListGroup>();
-                SoundListJson MRecordListJson = new SoundListJson();
-                MRecordListJson = JsonUtility.FromJson<SoundListJson>(json);
+                SoundListJson MRecordListJson = JsonUtility.FromJson<SoundListJson>(json);
                 for (int i = 0; i < MRecordListJson.SoundList.Count; i++)
                 {
                     AllSoundListGroup MRecordList = new AllSoundListGroup();

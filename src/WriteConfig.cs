@@ -169,8 +169,7 @@ public class WriteConfig : MonoBehaviour
         }
         else
         {
-            string JsonSave = "";
-            JsonSave = JsonUtility.ToJson(new MainJson() { SoundId = SoundId.text, BeatRate = int.Parse(Beats.text), Name = SoundName.text, AllPlayList = mAllPlayList});
+            string JsonSave = JsonUtility.ToJson(new MainJson() { SoundId = SoundId.text, BeatRate = int.Parse(Beats.text), Name = SoundName.text, AllPlayList = mAllPlayList});
 
             // The file name field is used as the path exactly as typed. A relative name resolves
             // against the working directory.
