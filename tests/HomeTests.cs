@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>The jobs of the Home scene, typed into the example as a player would.</summary>
+/// <summary>What the Home scene does, typed into the example as a player would.</summary>
 public class HomeTests
 {
     /// <summary>Records after the countdown, presses the keys, stops and saves under the name.</summary>
